@@ -95,7 +95,7 @@ public class MyGameData
 
     public static int GetPlayerLevel()
     {
-        return PlayerPrefs.GetInt(LEVEL);
+        return PlayerPrefs.GetInt(LEVEL, 1);
     }
 
     public static void SetPlayerEx(int ex)

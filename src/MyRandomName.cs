@@ -60,7 +60,7 @@ public class MyRandomName
 
     public string GetRandomNameAsset()
     {
-        return "";
+        return Resources.Load<TextAsset>("RandomNames").text;
     }
     
 }

@@ -120,7 +120,7 @@ public class PlayerControl : MonoBehaviour
             yield return new WaitForSeconds(0.3f);
             if (!insting || hitTrn == null)
             {
-                yield break;
+                break;
             }
 
             Transform wp = Instantiate(weapon);
