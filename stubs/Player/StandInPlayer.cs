@@ -70,8 +70,9 @@ public class StandInPlayer
                     Drag(Number(words[1]), words.Length > 2 ? words[2] : null);
                     break;
                 case "pinch":
-                    float d = Number(words[1]), x = Screen.width / 2f, y = Screen.height / 2f;
-                    Gesture(i => new[] { new Vector2(x - 100 - d * i / 20, y), new Vector2(x + 100 + d * i / 20, y) }, null);
+                    // The fingers start 200 pixels apart, or as far apart as a closing pinch needs to end so.
+                    float d = Number(words[1]), x = Screen.width / 2f, y = Screen.height / 2f, half = 100 + Math.Max(0, -d) / 2;
+                    Gesture(i => new[] { new Vector2(x - half - d * i / 20, y), new Vector2(x + half + d * i / 20, y) }, null);
                     break;
                 case "key":
                     Input.keysDown.Add(Enum.Parse<KeyCode>(words[1], true));
