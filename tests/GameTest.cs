@@ -47,10 +47,10 @@ public abstract class GameTest : IDisposable
 
     static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
+    // The turn in degrees from the player's facing to the enemy.
+    protected static double Turn(Actor enemy, Actor me) => (Math.Atan2(enemy.X, enemy.Z) * 180 / Math.PI - me.Facing + 540) % 360 - 180;
+
     // Drags on TouchUI until the player faces the enemy, as a person would.
-    protected string AimAt(Actor enemy, Actor me)
-    {
-        double delta = (Math.Atan2(enemy.X, enemy.Z) * 180 / Math.PI - me.Facing + 540) % 360 - 180;
-        return Run(string.Format(CultureInfo.InvariantCulture, "drag {0:0.0} TouchUI", delta / 360 * 1920));
-    }
+    protected string AimAt(Actor enemy, Actor me) =>
+        Run(string.Format(CultureInfo.InvariantCulture, "drag {0:0.0} TouchUI", Turn(enemy, me) / 360 * 1920));
 }

@@ -1,0 +1,159 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using I2.Loc;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The game played through the stand-in player's commands, from the logo on.
+public class GameplayTests : GameTest
+{
+    static Enemy[] Enemies => GameObject.Find("MainContainer/EnemyContainer").transform.GetComponentsInChildren<Enemy>();
+    static PlayerControl Me => GameObject.Find("Player").GetComponent<PlayerControl>();
+    static string[] Pops => Engine.Objects().Select(go => go.GetComponent<TextMesh>()).Where(t => t != null && t.name == "Score3D(Clone)").Select(t => t.text).ToArray();
+
+    string Battle(params string[] args)
+    {
+        Start(new[] { "Logo" }.Concat(args).ToArray());
+        Run("wait 3");
+        return Run("click StartBtn");
+    }
+
+    // Keeps the player alive, so that only the job under test decides.
+    static void Shield() => Me.playerBlood = 100000;
+
+    // Runs frame by frame until the condition holds.
+    string Until(Func<string, bool> condition, float seconds)
+    {
+        for (int frame = 0; frame < seconds * 30; frame++)
+        {
+            string printed = Run("wait 0.034");
+            if (condition(printed)) return printed;
+        }
+        throw new TimeoutException();
+    }
+
+    // Turns to the enemy at its point nearest the player's facing and waits until the player's letters kill it.
+    Enemy KillOne()
+    {
+        for (int tries = 0; tries < 60; tries++)
+        {
+            Shield();
+            var actors = Actors(Run("wait 0.5"));
+            Actor me = actors.First(a => a.Name == "Player");
+            Actor target = actors.Where(a => a.Name.StartsWith("Enemy") && (a.State == "angry" || a.State.StartsWith("talk")))
+                .OrderBy(a => Math.Abs(Turn(a, me))).FirstOrDefault();
+            Enemy enemy = target == null ? null : Enemies.OrderBy(e => Vector3.Distance(e.transform.position, new Vector3(target.X, 0, target.Z))).First();
+            if (enemy == null || enemy.isDead) continue;
+            AimAt(target, me);
+            for (int i = 0; i < 40 && !enemy.isDead; i++)
+            {
+                Shield();
+                Run("wait 0.5");
+            }
+            if (enemy.isDead) return enemy;
+        }
+        throw new TimeoutException();
+    }
+
+    [Fact]
+    public void TheLogoFadesInAndTheHomeViewFollows()
+    {
+        Start("Logo");
+        Image logo = GameObject.Find("Canvas/Logo").GetComponent<Image>();
+        Run("wait 0.5");
+        Assert.Equal(0.5f, logo.color.a, 0.05f);
+        Run("wait 0.5");
+        Assert.Equal(1f, logo.color.a);
+        Assert.Contains("Scene loaded: MyGame", Run("wait 1"));
+        Assert.NotNull(GameObject.Find("Canvas/HomeView/StartBtn"));
+        Assert.Null(GameObject.Find("GameView"));
+    }
+
+    [Theory]
+    [InlineData("en-GB", "English")]
+    [InlineData("zh-CN", "Chinese(Simplified)")]
+    [InlineData("zh-TW", "Chinese(Traditional)")]
+    [InlineData("fr-FR", "English")]
+    public void TheLanguageFollowsTheSystem(string culture, string language)
+    {
+        CultureInfo before = CultureInfo.CurrentUICulture;
+        CultureInfo.CurrentUICulture = new CultureInfo(culture);
+        try
+        {
+            Start("Logo");
+            Assert.Contains("Language: " + language, Run("wait 0.1"));
+            Assert.Equal(language, LocalizationManager.CurrentLanguage);
+        }
+        finally
+        {
+            CultureInfo.CurrentUICulture = before;
+        }
+        var parameters = new GameObject("Parameters").AddComponent<GlobalParametersExample>();
+        Assert.Equal(new[] { "BUNDA", "5", null }, new[] { "WINNER", "NUM PLAYERS", "OTHER" }.Select(parameters.GetParameterValue));
+    }
+
+    [Fact]
+    public void StartingABattleShowsTheTipsTheFirstWaveAndRunsTheTimer()
+    {
+        string printed = Battle();
+        Assert.Contains("Vibrate: Light", printed);
+        Assert.Contains("Text CenterTipText: 准 备", LastScreen(printed));
+        Assert.Contains("Text CenterTipText: 游戏开始", LastScreen(Run("wait 1")));
+        printed = Run("wait 1");
+        Assert.Contains("Sound: zombie_coming", printed);
+        Assert.Contains("Vibrate: Medium", printed);
+        Assert.Contains("Text EnemyTipText: 第1波 来袭", LastScreen(printed));
+        Shield();
+        Run("wait 7");
+        Assert.Matches("Text TimeText: [1-9][0-9]*秒", LastScreen(Run("key E")));
+    }
+
+    [Fact]
+    public void EachWaveBringsMoreAndStrongerEnemiesWhenTheLastAreGone()
+    {
+        Battle();
+        Enemy[] first = new Enemy[0];
+        // Each enemy as it comes, before the player's letters reach it.
+        var born = new System.Collections.Generic.Dictionary<Enemy, string>();
+        Func<int, bool> arrived = count =>
+        {
+            Shield();
+            Enemy[] wave = Enemies.Except(first).ToArray();
+            foreach (Enemy e in wave) born.TryAdd(e, e.name + " " + e.bloodValume + " " + e.damage);
+            return wave.Length == count && wave.All(e => Vector3.Distance(e.transform.position, Vector3.zero) < 5.01f);
+        };
+        Until(_ => arrived(3), 20);
+        Assert.Equal(new[] { "Enemy_1(Clone) 10 1" }, born.Values.Distinct());
+        first = Enemies;
+        Assert.Equal(3, first.Select(e => e.GetComponent<EnemyControl>().attackPosIndex).Distinct().Count());
+        foreach (Enemy enemy in first) enemy.GetComponent<EnemyControl>().Dead();
+        string printed = Until(p => p.Contains("Text EnemyTipText: 第2波 来袭"), 5);
+        Assert.Contains("Player at (0.00, 0.00, 0.00) facing 180 win", printed);
+        born.Clear();
+        Until(_ => arrived(4), 20);
+        Assert.Equal(new[] { "Enemy_2(Clone) 20 2" }, born.Values.Distinct());
+    }
+
+    [Fact]
+    public void EnemiesThrowTheirSentenceAtThePlayerAndDieOnTheirOwn()
+    {
+        Battle();
+        string printed = Until(p => Me.playerBlood < 100, 15);
+        Assert.Matches(@"Image LifeBar: 0\.9\d", LastScreen(printed));
+        Assert.Contains("-1", Pops);
+        Shield();
+        // One at its point and away from the player's facing, so that no letter of the player's kills it.
+        Func<Enemy, bool> aside = e => Math.Abs(e.transform.position.x) > 1f && Vector3.Distance(e.transform.position, Vector3.zero) < 5.01f;
+        Until(_ => Enemies.Any(aside), 15);
+        Enemy enemy = Enemies.First(aside);
+        for (int i = 0; i < 21; i++)
+        {
+            Shield();
+            Run("wait 1");
+        }
+        Assert.False(enemy);
+        Assert.False(enemy.isDead);
+    }
+}
