@@ -156,4 +156,114 @@ public class GameplayTests : GameTest
         Assert.False(enemy);
         Assert.False(enemy.isDead);
     }
+
+    [Fact]
+    public void AimingTurnsThePlayerAndItsLettersKillTheEnemyFaced()
+    {
+        Battle();
+        Run("drag 0 TouchUI");
+        Enemy enemy = KillOne();
+        string screen = LastScreen(Run("wait 0.1"));
+        Actor me = Actors(screen).First(a => a.Name == "Player");
+        Assert.Equal(Math.Atan2(enemy.transform.position.x, enemy.transform.position.z) * 180 / Math.PI, me.Facing - (me.Facing > 180 ? 360 : 0), 2.0);
+        Assert.True(enemy.isStop);
+        Assert.Matches(@"Image SkillMask: 0\.\d0", screen);
+        Assert.Contains(Pops, pop => pop != "-1");
+    }
+
+    [Fact]
+    public void KillsRaiseTheLevelAndTheNextStartContinuesFromIt()
+    {
+        Assert.Contains("Text LvText: Lv.1", LastScreen(Battle()));
+        Run("drag 0 TouchUI");
+        while (Me.level == 1)
+        {
+            KillOne();
+            if (Me.level == 1) Assert.Equal(10, Me.ex);
+        }
+        string screen = LastScreen(Run("wait 0.1"));
+        Assert.Contains("Text LvText: Lv.2", screen);
+        Assert.Contains("Text DamageText: 攻击力：4", screen);
+        while (Me.ex == 0) KillOne();
+        int level = Me.level, ex = Me.ex;
+        player.Command("quit");
+        Assert.Contains("Text LvText: Lv." + level, LastScreen(Battle()));
+        Assert.Equal(ex, Me.ex);
+    }
+
+    [Fact]
+    public void TheSkillOpensAfterTenKillsAndClearsTheField()
+    {
+        Battle();
+        Assert.Contains("Click on SkillBtn caught by SkillMask", Run("click SkillBtn"));
+        Run("drag 0 TouchUI");
+        for (int kill = 0; kill < 10; kill++) KillOne();
+        Until(_ => { Shield(); return Enemies.Any(e => !e.isDead); }, 20);
+        Enemy[] field = Enemies;
+        string printed = Run("click SkillBtn");
+        Assert.Contains("Click SkillBtn", printed);
+        Assert.Contains("Sound: boom", printed);
+        Assert.Equal(20, LastScreen(printed).Split("Text SkillText(Clone): ").Length - 1);
+        Assert.All(Actors(printed).Where(a => a.Name.StartsWith("Enemy")), a => Assert.Equal("dead", a.State));
+        Assert.All(field, e => Assert.Contains("-" + e.bloodValume, Pops));
+        Assert.Contains("caught by SkillMask", Run("click SkillBtn"));
+    }
+
+    [Fact]
+    public void AtZeroBloodTheEndViewShowsTheTimePlayedAndTimeStops()
+    {
+        Battle();
+        string printed = Run("wait 40");
+        Assert.Contains("Sound: fail", printed);
+        Assert.Matches("Sound paused: Music[1-3]", printed);
+        Assert.Matches("Text TimeText: [1-9][0-9]*秒", LastScreen(printed));
+        Assert.Equal(0f, Me.lifeBar.fillAmount);
+        float stopped = Time.time;
+        Run("wait 1");
+        Assert.Equal(stopped, Time.time);
+    }
+
+    [Fact]
+    public void RestartCountsPlaysAndShowsAnAdFromTheThird()
+    {
+        Battle();
+        for (int play = 1; play <= 3; play++)
+        {
+            Run("key E");
+            string printed = Run("click RestartBtn");
+            Assert.Contains("TalkingData OnEvent: PlayTimes playTimes=" + play, printed);
+            Assert.Contains("Scene loaded: MyGame", printed);
+            Assert.Equal(play == 3, printed.Contains("Ad shown: video"));
+            Assert.Contains("Text LvText: Lv.1", LastScreen(Run("wait 1", "click StartBtn")));
+        }
+    }
+
+    [Fact]
+    public void MusicPlaysAFirstTrackThenThePianoTracks()
+    {
+        Start("Logo");
+        Assert.Matches("Sound: Music[1-3]", Run("wait 2"));
+        Assert.Null(GameObject.Find("Music/PianoPlayer"));
+        player.Command("quit");
+        for (int play = 0; play < 3; play++) Constants.AddGamePlayedTimes();
+        Start("Logo");
+        Assert.Matches("Sound: Music[4-9]", Run("wait 2"));
+        Assert.NotNull(GameObject.Find("Music/PianoPlayer"));
+    }
+
+    [Theory]
+    [InlineData(1920, 1080, 60f)]
+    [InlineData(1024, 768, 70f)]
+    [InlineData(2436, 1125, 50f)]
+    [InlineData(1000, 1000, 60f)]
+    public void TheCameraFitsTheScreenAndFollowsThePlayer(int width, int height, float view)
+    {
+        Start("Logo", "-screen-width", width.ToString(), "-screen-height", height.ToString());
+        Run("wait 1.2");
+        Assert.Equal(view, Camera.main.fieldOfView);
+        Run("wait 3");
+        Transform cam = Camera.main.transform;
+        Assert.True(Vector3.Distance(cam.position, new Vector3(0, 10, -7)) < 0.01f);
+        Assert.True(Vector3.Distance(cam.forward, (Vector3.zero - cam.position).normalized) < 0.001f);
+    }
 }

@@ -50,7 +50,8 @@ namespace UnityEngine
             Advertisements.Advertisement.nextResult = Advertisements.ShowResult.Finished;
         }
 
-        internal static void Frame()
+        // The input, if any, is handled as the event system would: after Start and before the scripts' Update.
+        internal static void Frame(Action input = null)
         {
             frame++;
             time += Step * Time.timeScale;
@@ -63,6 +64,7 @@ namespace UnityEngine
                     Call(c, "Start");
                 }
             }
+            try { input?.Invoke(); } catch (Exception e) { Report(e); }
             foreach (Component c in all) if (c.started && Live(c)) Call(c, "Update");
             foreach (MonoBehaviour m in all.OfType<MonoBehaviour>())
             {

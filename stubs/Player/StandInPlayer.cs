@@ -112,7 +112,7 @@ public class StandInPlayer
             output.WriteLine("No active button " + name);
             return;
         }
-        Transform parent = go.transform.parent;
+        Transform parent = go.transform.parent, cover = null;
         bool later = false;
         for (int i = 0; i < (parent == null ? 0 : parent.childCount); i++)
         {
@@ -120,15 +120,15 @@ public class StandInPlayer
             Image image = sibling.GetComponent<Image>();
             if (later && sibling.gameObject.activeSelf && image != null && image.raycastTarget && Vector3.Distance(sibling.localPosition, go.transform.localPosition) < 0.01f)
             {
-                Engine.Print("Click on " + name + " caught by " + sibling.name);
-                Frames(1);
-                return;
+                cover = sibling;
             }
             later |= sibling == go.transform;
         }
-        Engine.Print("Click " + name);
-        try { button.onClick.Invoke(); } catch (Exception e) { Engine.Report(e); }
-        Frames(1);
+        Engine.Frame(() =>
+        {
+            Engine.Print(cover == null ? "Click " + name : "Click on " + name + " caught by " + cover.name);
+            if (cover == null) button.onClick.Invoke();
+        });
     }
 
     // One finger from the screen's centre; with NAME its event trigger gets the pointer events too.
@@ -162,17 +162,9 @@ public class StandInPlayer
             Vector2[] now = positions(Math.Min(i, 10));
             Input.touches = now.Select((p, finger) => new Touch { fingerId = finger, phase = phase, position = p, deltaPosition = p - last[finger] }).ToArray();
             if (i <= 10) moved = now[0] - last[0];
-            try
-            {
-                trigger?.Raise(phase == TouchPhase.Began ? EventTriggerType.PointerDown : phase == TouchPhase.Moved ? EventTriggerType.Drag : EventTriggerType.PointerUp,
-                    new PointerEventData { position = now[0], delta = moved });
-            }
-            catch (Exception e)
-            {
-                Engine.Report(e);
-            }
+            var data = new PointerEventData { position = now[0], delta = moved };
+            Engine.Frame(() => trigger?.Raise(phase == TouchPhase.Began ? EventTriggerType.PointerDown : phase == TouchPhase.Moved ? EventTriggerType.Drag : EventTriggerType.PointerUp, data));
             last = now;
-            Frames(1);
         }
         Input.touches = new Touch[0];
     }
