@@ -106,8 +106,8 @@ public static class GameScenes
         controller.audioHelper = audioHelper;
         controller.playerTrans = player.transform;
         controller._EnemyContainer = NewObject("EnemyContainer", container.transform).transform;
-        controller._EnemyPoints = NewPoints("EnemyPoints", container.transform, 6, 5f, 0f);
-        controller._EnemyBornPoints = NewPoints("EnemyBornPoints", container.transform, 4, 15f, 45f);
+        controller._EnemyPoints = NewPoints("EnemyPoints", container.transform, 6, 5f, 30f);
+        controller._EnemyBornPoints = NewPoints("EnemyBornPoints", container.transform, 4, 15f, 0f);
         ScoreTextController scoreText = container.AddComponent<ScoreTextController>();
         scoreText.score3DPrefab = NewObject("Score3D", container.transform, false);
         scoreText.score3DPrefab.AddComponent<TextMesh>();
