@@ -111,7 +111,7 @@ namespace UnityEngine.AI
     // Walks straight to the destination at its speed and stops on it.
     public class NavMeshAgent : Component
     {
-        public float speed = 3.5f;
+        internal float speed = 3.5f;
         Vector3? destination;
 
         public bool SetDestination(Vector3 target)

@@ -52,8 +52,8 @@ namespace UnityEngine
             Engine.roots.Add(this);
         }
 
-        public bool activeSelf { get; internal set; }
-        public bool activeInHierarchy => activeSelf && (transform.parentT is null || transform.parentT.gameObject.activeInHierarchy);
+        internal bool activeSelf { get; set; }
+        internal bool activeInHierarchy => activeSelf && (transform.parentT is null || transform.parentT.gameObject.activeInHierarchy);
         public Transform transform { get; }
         public GameObject gameObject => this;
 
@@ -136,7 +136,7 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition { get; set; }
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        internal Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
 
         // Scale does not carry over to children.

@@ -52,7 +52,11 @@ public static class TalkingDataGA
 {
     public static void OnStart(string appId, string channelId) => Engine.Print("TalkingData OnStart: " + appId + ", " + channelId);
     public static void OnEnd() => Engine.Print("TalkingData OnEnd");
-    public static string GetDeviceId() => Environment.MachineName;
+    public static string GetDeviceId()
+    {
+        Engine.Print("TalkingData GetDeviceId");
+        return Environment.MachineName;
+    }
 
     public static void OnEvent(string actionId, Dictionary<string, object> parameters) =>
         Engine.Print("TalkingData OnEvent: " + actionId + " " + string.Join(", ", parameters.Select(p => p.Key + "=" + p.Value)));
