@@ -91,7 +91,7 @@ namespace UnityEngine
             hitInfo = default;
             Vector3 d = direction.normalized;
             float nearest = maxDistance;
-            foreach (SphereCollider sphere in Engine.Objects().SelectMany(go => go.components).OfType<SphereCollider>())
+            foreach (SphereCollider sphere in Engine.Components().OfType<SphereCollider>())
             {
                 Vector3 toOrigin = origin - (sphere.transform.position + sphere.transform.rotation * sphere.center);
                 float b = Vector3.Dot(toOrigin, d), c = Vector3.Dot(toOrigin, toOrigin) - sphere.radius * sphere.radius;

@@ -55,7 +55,7 @@ namespace UnityEngine
         {
             frame++;
             time += Step * Time.timeScale;
-            List<Component> all = Objects().SelectMany(go => go.components).ToList();
+            List<Component> all = Components().ToList();
             foreach (Component c in all)
             {
                 if (!c.started && Live(c))
@@ -110,7 +110,7 @@ namespace UnityEngine
 
         internal static void Quit()
         {
-            foreach (Component c in Objects().SelectMany(go => go.components).ToArray()) Call(c, "OnApplicationQuit");
+            foreach (Component c in Components().ToArray()) Call(c, "OnApplicationQuit");
             foreach (GameObject go in roots.ToArray()) DestroyNow(go);
         }
 
@@ -127,8 +127,9 @@ namespace UnityEngine
             }
         }
 
-        internal static Component Find(Func<Component, bool> match) =>
-            Objects().SelectMany(go => go.components).FirstOrDefault(c => !c.destroyed && match(c));
+        internal static IEnumerable<Component> Components() => Objects().SelectMany(go => go.components);
+
+        internal static Component Find(Func<Component, bool> match) => Components().FirstOrDefault(c => !c.destroyed && match(c));
 
         internal static GameObject FindObject(string path)
         {
