@@ -23,6 +23,9 @@ public class GameplayTests : GameTest
     // Keeps the player alive, so that only the job under test decides.
     static void Shield() => Me.playerBlood = 100000;
 
+    // Keeps the player from firing: it starts no sentence while it thinks it is throwing one.
+    static void HoldFire() => Me.insting = true;
+
     // Runs frame by frame until the condition holds.
     string Until(Func<string, bool> condition, float seconds)
     {
@@ -61,11 +64,8 @@ public class GameplayTests : GameTest
     public void TheLogoFadesInAndTheHomeViewFollows()
     {
         Start("Logo");
-        Image logo = GameObject.Find("Canvas/Logo").GetComponent<Image>();
-        Run("wait 0.5");
-        Assert.Equal(0.5f, logo.color.a, 0.05f);
-        Run("wait 0.5");
-        Assert.Equal(1f, logo.color.a);
+        Assert.Matches(@"Image Logo alpha 0\.(4[5-9]|5[0-5])", LastScreen(Run("wait 0.5")));
+        Assert.DoesNotContain("Image Logo", LastScreen(Run("wait 0.5")));
         Assert.Contains("Scene loaded: MyGame", Run("wait 1"));
         Assert.NotNull(GameObject.Find("Canvas/HomeView/StartBtn"));
         Assert.Null(GameObject.Find("GameView"));
@@ -114,6 +114,7 @@ public class GameplayTests : GameTest
     public void EachWaveBringsMoreAndStrongerEnemiesWhenTheLastAreGone()
     {
         Battle();
+        HoldFire();
         Enemy[] first = new Enemy[0];
         // Each enemy as it comes, before the player's letters reach it.
         var born = new System.Collections.Generic.Dictionary<Enemy, string>();
@@ -140,14 +141,14 @@ public class GameplayTests : GameTest
     public void EnemiesThrowTheirSentenceAtThePlayerAndDieOnTheirOwn()
     {
         Battle();
+        HoldFire();
         string printed = Until(p => Me.playerBlood < 100, 15);
         Assert.Matches(@"Image LifeBar: 0\.9\d", LastScreen(printed));
         Assert.Contains("-1", Pops);
         Shield();
-        // One at its point and away from the player's facing, so that no letter of the player's kills it.
-        Func<Enemy, bool> aside = e => Math.Abs(e.transform.position.x) > 1f && Vector3.Distance(e.transform.position, Vector3.zero) < 5.01f;
-        Until(_ => Enemies.Any(aside), 15);
-        Enemy enemy = Enemies.First(aside);
+        Func<Enemy, bool> atPoint = e => Vector3.Distance(e.transform.position, Vector3.zero) < 5.01f;
+        Until(_ => Enemies.Any(atPoint), 15);
+        Enemy enemy = Enemies.First(atPoint);
         for (int i = 0; i < 21; i++)
         {
             Shield();
@@ -197,15 +198,18 @@ public class GameplayTests : GameTest
         Battle();
         Assert.Contains("Click on SkillBtn caught by SkillMask", Run("click SkillBtn"));
         Run("drag 0 TouchUI");
-        for (int kill = 0; kill < 10; kill++) KillOne();
+        for (int kill = 0; kill < 11; kill++) KillOne();
+        Assert.Contains("Image SkillMask: 0.00", LastScreen(Run("wait 0.1")));
         Until(_ => { Shield(); return Enemies.Any(e => !e.isDead); }, 20);
         Enemy[] field = Enemies;
         string printed = Run("click SkillBtn");
         Assert.Contains("Click SkillBtn", printed);
         Assert.Contains("Sound: boom", printed);
         Assert.Equal(20, LastScreen(printed).Split("Text SkillText(Clone): ").Length - 1);
-        Assert.All(Actors(printed).Where(a => a.Name.StartsWith("Enemy")), a => Assert.Equal("dead", a.State));
         Assert.All(field, e => Assert.Contains("-" + e.bloodValume, Pops));
+        Shield();
+        Run("wait 2.1");
+        Assert.All(field, e => Assert.False(e));
         Assert.Contains("caught by SkillMask", Run("click SkillBtn"));
     }
 
@@ -259,11 +263,9 @@ public class GameplayTests : GameTest
     public void TheCameraFitsTheScreenAndFollowsThePlayer(int width, int height, float view)
     {
         Start("Logo", "-screen-width", width.ToString(), "-screen-height", height.ToString());
-        Run("wait 1.2");
-        Assert.Equal(view, Camera.main.fieldOfView);
-        Run("wait 3");
+        Assert.Contains("field of view " + view, LastScreen(Run("wait 1.2")));
+        Assert.Contains("Camera Main Camera at (0.00, 10.00, -7.00) field of view " + view, LastScreen(Run("wait 3")));
         Transform cam = Camera.main.transform;
-        Assert.True(Vector3.Distance(cam.position, new Vector3(0, 10, -7)) < 0.01f);
         Assert.True(Vector3.Distance(cam.forward, (Vector3.zero - cam.position).normalized) < 0.001f);
     }
 }

@@ -21,8 +21,11 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public float fillAmount = 1f;
+        [SerializeField] float fill = 1f;
         public Sprite sprite;
+
+        // Kept within 0..1, as Unity's is.
+        public float fillAmount { get { return fill; } set { fill = System.Math.Clamp(value, 0f, 1f); } }
     }
 
     public class Button : Component

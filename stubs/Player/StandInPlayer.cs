@@ -1,7 +1,7 @@
 // Stand-in for the Unity player executable: runs the game's [RuntimeInitializeOnLoadMethod] methods, loads the scene
 // named on the command line, then reads one command a line (wait S, click NAME, drag DX [NAME], pinch D, key K,
 // quit) and turns it into frames, touches, clicks and keys. It prints what happens and, after each command, the
-// screen: the active texts, the part-filled images on a canvas and the animated objects.
+// screen: the active texts, the part-filled or see-through images on a canvas, the animated objects and the main camera.
 using System;
 using System.Globalization;
 using System.IO;
@@ -191,10 +191,19 @@ public class StandInPlayer
             {
                 output.WriteLine(string.Format(CultureInfo.InvariantCulture, "Image {0}: {1:0.00}", go.name, image.fillAmount));
             }
+            if (image != null && image.color.a < 1f && OnCanvas(go.transform))
+            {
+                output.WriteLine(string.Format(CultureInfo.InvariantCulture, "Image {0} alpha {1:0.00}", go.name, image.color.a));
+            }
             if (animator != null)
             {
                 output.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} at {1} facing {2:0} {3}", go.name, go.transform.position, go.transform.eulerAngles.y, animator.state));
             }
+        }
+        Camera camera = Camera.main;
+        if (camera != null)
+        {
+            output.WriteLine(string.Format(CultureInfo.InvariantCulture, "Camera {0} at {1} field of view {2:0.##}", camera.name, camera.transform.position, camera.fieldOfView));
         }
     }
 }
