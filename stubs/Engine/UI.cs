@@ -25,7 +25,7 @@ namespace UnityEngine.UI
         public Sprite sprite;
 
         // Kept within 0..1, as Unity's is.
-        public float fillAmount { get { return fill; } set { fill = System.Math.Clamp(value, 0f, 1f); } }
+        public float fillAmount { get { return fill; } set { fill = Mathf.Clamp(value, 0f, 1f); } }
     }
 
     public class Button : Component

@@ -187,13 +187,10 @@ public class StandInPlayer
             Image image = go.GetComponent<Image>();
             Animator animator = go.GetComponent<Animator>();
             if (text != null) output.WriteLine("Text " + go.name + ": " + text.text);
-            if (image != null && image.fillAmount < 1f && OnCanvas(go.transform))
+            if (image != null && OnCanvas(go.transform))
             {
-                output.WriteLine(string.Format(CultureInfo.InvariantCulture, "Image {0}: {1:0.00}", go.name, image.fillAmount));
-            }
-            if (image != null && image.color.a < 1f && OnCanvas(go.transform))
-            {
-                output.WriteLine(string.Format(CultureInfo.InvariantCulture, "Image {0} alpha {1:0.00}", go.name, image.color.a));
+                if (image.fillAmount < 1f) output.WriteLine(string.Format(CultureInfo.InvariantCulture, "Image {0}: {1:0.00}", go.name, image.fillAmount));
+                if (image.color.a < 1f) output.WriteLine(string.Format(CultureInfo.InvariantCulture, "Image {0} alpha {1:0.00}", go.name, image.color.a));
             }
             if (animator != null)
             {
