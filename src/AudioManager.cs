@@ -17,7 +17,7 @@ public class AudioManager : MonoBehaviour
         return _instance;
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         _instance = null;
     }
@@ -59,9 +59,8 @@ public class AudioManager : MonoBehaviour
         source.volume = volume;
         source.pitch = pitch;
         source.Play();
-        // Lifetime is clip.length in seconds and is not scaled by pitch. At pitch 0.5, a 2 s clip
-        // would take 4 s to play, but the object is removed at 2 s.
-        Destroy(gameObject, clip.length);
+        // Lifetime is clip.length scaled by pitch: at pitch 0.5, a 2 s clip takes 4 s to play.
+        Destroy(gameObject, clip.length / pitch);
         return source;
     }
 
@@ -101,7 +100,7 @@ public class AudioManager : MonoBehaviour
         source.volume = volume;
         source.pitch = pitch;
         source.Play();
-        Destroy(gameObject, clip.length);
+        Destroy(gameObject, clip.length / pitch);
         return source;
     }
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays clips on throwaway GameObjects that are destroyed after the clip's length.
+/// Plays clips on throwaway GameObjects that are destroyed once the clip has played.
 /// </summary>
 public class BaseAudioController : MonoBehaviour
 {
@@ -26,7 +26,7 @@ public class BaseAudioController : MonoBehaviour
         source.volume = volume;
         source.pitch = pitch;
         source.Play();
-        Destroy(go, clip.length);
+        Destroy(go, clip.length / pitch);
         return source;
     }
 
@@ -55,7 +55,7 @@ public class BaseAudioController : MonoBehaviour
         source.volume = volume;
         source.pitch = pitch;
         source.Play();
-        Destroy(go, clip.length);
+        Destroy(go, clip.length / pitch);
         return source;
     }
 

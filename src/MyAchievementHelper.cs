@@ -176,7 +176,7 @@ public class MyAchievementHelper
     #region 计算条件
 
     /// <summary>
-    /// Call this once per launch. The first call ever only stores the current time and returns 0.
+    /// Call this once per launch. The first call ever stores the current time and counts it as day 1.
     /// </summary>
     public static int CheckKeepLoginDays()
     {
@@ -184,8 +184,9 @@ public class MyAchievementHelper
         if (PlayerPrefs.GetString(PREF_LAST_LOGIN_DATE, "") == "")
         {
             PlayerPrefs.SetString(PREF_LAST_LOGIN_DATE, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+            PlayerPrefs.SetInt(PREF_KEEP_LOGIN_DAYS, 1);
 
-            return 0;
+            return 1;
         }
         else
         {
@@ -196,7 +197,7 @@ public class MyAchievementHelper
             {
                 // Duration() makes the gap absolute, so a clock moved back one day also counts.
                 // Since the dates differ here, ts.Days is at least 1. Monday then Tuesday gives 1,
-                // so the streak grows; Monday then Thursday gives 3, so it resets to 0.
+                // so the streak grows; Monday then Thursday gives 3, so it starts again at 1.
                 TimeSpan ts = lastLoginDate.Date.Subtract(curDate.Date).Duration();
                 if (ts.Days <= 1)
                 {
@@ -208,9 +209,9 @@ public class MyAchievementHelper
                 }
                 else
                 {
-                    PlayerPrefs.SetInt(PREF_KEEP_LOGIN_DAYS, 0);
+                    PlayerPrefs.SetInt(PREF_KEEP_LOGIN_DAYS, 1);
                     PlayerPrefs.SetString(PREF_LAST_LOGIN_DATE, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
-                    return 0;
+                    return 1;
                 }
             }
             else if (curDate.Date == lastLoginDate.Date)

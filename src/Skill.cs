@@ -87,7 +87,7 @@ public class Skill : MonoBehaviour
             }
             else
             {
-                re.localPosition = new Vector3(-Screen.width / 2, -hight / 2 + offest * rightID, 0);
+                re.localPosition = new Vector3(-Screen.width / 2, -hight / 2 + offest * leftID, 0);
                 re.GetComponent<SkillWeaponMove>().moveBool = true;
                 leftID++;
             }

@@ -47,6 +47,10 @@ public class UnityAdsManager : MonoSingleton<UnityAdsManager>
             ShowOptions options = new ShowOptions {resultCallback = HandleShowResult};
             Advertisement.Show("rewardedVideo", options);
         }
+        else if (failAction != null)
+        {
+            failAction();
+        }
     }
 
     private void HandleShowResult(ShowResult result)

@@ -72,9 +72,9 @@ public class AchievementTests : GameTest
     [Fact]
     public void LoginStreakGrowsDayByDayAndResetsAfterAGap()
     {
-        Assert.Equal(0, MyAchievementHelper.CheckKeepLoginDays());
-        Assert.Equal(0, MyAchievementHelper.CheckKeepLoginDays());
-        for (int day = 1; day <= 3; day++)
+        Assert.Equal(1, MyAchievementHelper.CheckKeepLoginDays());
+        Assert.Equal(1, MyAchievementHelper.CheckKeepLoginDays());
+        for (int day = 2; day <= 3; day++)
         {
             LastLogin(1);
             Assert.Equal(day, MyAchievementHelper.CheckKeepLoginDays());
@@ -83,7 +83,7 @@ public class AchievementTests : GameTest
         Assert.True(MyAchievementHelper.AchieveKeepLogin3Days());
         Assert.False(MyAchievementHelper.AchieveKeepLogin7Days());
         LastLogin(3);
-        Assert.Equal(0, MyAchievementHelper.CheckKeepLoginDays());
+        Assert.Equal(1, MyAchievementHelper.CheckKeepLoginDays());
     }
 
     [Theory]
