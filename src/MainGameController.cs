@@ -147,9 +147,9 @@ public class MainGameController : MonoBehaviour
                 enemyInstance.transform.LookAt(playerTrans);
                 enemyInstance.SetActive(true);
 
-                var enemyControl = enemyInstance.GetComponent<Enemy>();
-                enemyControl.bloodValume = MyGameData.GetEnemyBloodValume(curWaveNum);
-                enemyControl.damage = MyGameData.GetEnemydamages(curWaveNum);
+                var enemy = enemyInstance.GetComponent<Enemy>();
+                enemy.bloodValume = MyGameData.GetEnemyBloodValume(curWaveNum);
+                enemy.damage = MyGameData.GetEnemydamages(curWaveNum);
                 //选中一个最近的，当前未占用的点进攻
                 int closestPointIndex = attackPointCanUsed[0];
                 float distance = Vector3.Distance(curBornPoint, attackPoints[attackPointCanUsed[0]]);
@@ -166,9 +166,9 @@ public class MainGameController : MonoBehaviour
                 Vector3 thisAttackPoint = attackPoints[closestPointIndex];
                 attackPointCanUsed.Remove(closestPointIndex);
 
-                EnemyControl enemyCOntorl = enemyInstance.GetComponent<EnemyControl>();
-                enemyCOntorl.attackPos = thisAttackPoint;
-                enemyCOntorl.attackPosIndex = closestPointIndex;
+                EnemyControl enemyControl = enemyInstance.GetComponent<EnemyControl>();
+                enemyControl.attackPos = thisAttackPoint;
+                enemyControl.attackPosIndex = closestPointIndex;
 
                 curEnemyCreated++;
             }

@@ -15,9 +15,7 @@ public class TouchControl : MonoBehaviour
     {
         pointDirection = ePos - originPoint;
 
-        var radian = pointDirection.x / Screen.width * 360;
-
-        touchMoveAngle = radian;
+        touchMoveAngle = pointDirection.x / Screen.width * 360;
 
         playerControl.TouchMoveAngle(touchMoveAngle);
     }
