@@ -50,22 +50,20 @@ public static class DateTools
     /// <param name="_time">Time.</param>
     public static string getCNTime(string _time)
     {
-        string smpTime = _time;
-
         // The epoch is moved into the device's time zone, so the result is the device's local
         // wall-clock time.
         DateTime dt = System.TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
 
         // Appending seven zeros turns whole seconds into 100 ns ticks, so "60" gives 600000000
         // ticks, which is 60 s. A fractional value like "1.5" throws FormatException.
-        long lTime = long.Parse(smpTime + "0000000");
+        long lTime = long.Parse(_time + "0000000");
         TimeSpan toNow = new TimeSpan(lTime);
         DateTime dtResult = dt.Add(toNow);
 
         UnityEngine.Debug.Log(dtResult);
 
-        string dtMonDay = dtResult.ToShortDateString().ToString();
-        string dtTime = dtResult.ToLongTimeString().ToString();
+        string dtMonDay = dtResult.ToShortDateString();
+        string dtTime = dtResult.ToLongTimeString();
 
         // The indices expect the current culture to write month/day and hour:minute. Other formats
         // give other fields or IndexOutOfRangeException.
@@ -82,11 +80,9 @@ public static class DateTools
     /// <returns></returns>
     public static string DateStringFromNow(string dt)
     {
-        string smpTime = dt;
-
         DateTime dt2 = System.TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
 
-        long lTime = long.Parse(smpTime + "0000000");
+        long lTime = long.Parse(dt + "0000000");
         TimeSpan toNow = new TimeSpan(lTime);
         DateTime dtResult = dt2.Add(toNow);
 

@@ -40,7 +40,6 @@ public class LogoController : MonoBehaviour
         async = SceneManager.LoadSceneAsync(nextScene);
         while (async.isDone == false)
         {
-            float progress = async.progress;
             yield return null;
         }
         yield return null;

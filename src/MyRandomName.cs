@@ -1,28 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using UnityEngine;
 
 public class MyRandomName
 {
     private System.Random rand;
-    private class NameList
-    {
-        public string[] names { get; set; }
-        public NameList()
-        { names = new string[0]; }
-    }
     private List<string> Names;
     public MyRandomName(System.Random rand)
     {
         // The shared Random means the name sequence follows the caller's seed.
-        NamesJSON t = JsonUtility.FromJson<NamesJSON>(GetRandomNameAsset());
+        NamesJSON namesJson = JsonUtility.FromJson<NamesJSON>(GetRandomNameAsset());
         this.rand = rand;
         
-        NameList x = new NameList();
-        x.names = t.names;
-        Names = new List<string>(x.names);
+        Names = new List<string>(namesJson.names);
     }
 
     /// <summary>
@@ -34,11 +25,7 @@ public class MyRandomName
 
         // Names are drawn with replacement. An empty list makes Next(0) return 0, and indexing
         // then throws ArgumentOutOfRangeException.
-        string Name = Names[rand.Next(Names.Count)];
-        
-        StringBuilder NameBuilder = new StringBuilder();
-        NameBuilder.Append(Name);
-        return NameBuilder.ToString();
+        return Names[rand.Next(Names.Count)];
     }
     
     /// <summary>
