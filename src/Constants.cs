@@ -204,12 +204,12 @@ public static class Constants
             return string.Format("{0}K", Math.Round(num * 1.0f / 1000.0f, 2));
         }
 
-        if (num < Mathf.Pow(10, 9) * 1.0f)
+        if (num < Mathf.Pow(10, 9))
         {
             return string.Format("{0}M", Math.Round(num * 1.0f / Mathf.Pow(10, 6), 2));
         }
 
-        if (num < Mathf.Pow(10, 12) * 1.0f)
+        if (num < Mathf.Pow(10, 12))
         {
             return string.Format("{0}B", Math.Round(num * 1.0f / Mathf.Pow(10, 9), 2));
         }

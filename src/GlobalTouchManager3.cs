@@ -86,11 +86,11 @@ public class GlobalTouchManager3 : MonoBehaviour
     {
         if (selectedCam.orthographicSize > maxScale)
         {
-            selectedCam.orthographicSize = Mathf.Lerp(selectedCam.orthographicSize, maxScale, scaleSpeed * 1f);
+            selectedCam.orthographicSize = Mathf.Lerp(selectedCam.orthographicSize, maxScale, scaleSpeed);
         }
         else if (selectedCam.orthographicSize < minScale)
         {
-            selectedCam.orthographicSize = Mathf.Lerp(selectedCam.orthographicSize, minScale, scaleSpeed * 1f);
+            selectedCam.orthographicSize = Mathf.Lerp(selectedCam.orthographicSize, minScale, scaleSpeed);
         }
     }
 

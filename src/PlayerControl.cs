@@ -86,7 +86,7 @@ public class PlayerControl : MonoBehaviour
 
     void FireWeapon() {
         fwd = transform.TransformDirection(Vector3.forward);        //获取自身z轴方向
-        Debug.DrawRay(base.transform.position + new Vector3(0, 0.5f, 0), base.transform.forward * 1000, Color.red);
+        Debug.DrawRay(transform.position + new Vector3(0, 0.5f, 0), transform.forward * 1000, Color.red);
         RaycastHit hit;
         if (Physics.Raycast(transform.position + new Vector3(0, 0.5f, 0), fwd, out hit, 1000))
 
